@@ -20,8 +20,9 @@ public static class ReactorScene
     public static readonly string[] Readouts = { "XinChun", "BenGan", "LiuSuan", "WenDu" };
     public static readonly string[] EnvMoveValues = (from kind in new[] { "Move", "Rot", "Scale" } from axis in new[] { "X", "Y", "Z" } select kind + axis + "Value").ToArray();
 
-    // Shown at rest; the walk-through hides them.
+    // At rest these are shown, and these others hidden with the labels and the other mixers.
     private static readonly string[] ShownModels = { "JXF_under 1", "JXF_under_inside_nd", "JXF_jbj1", "JXF_nbjg" };
+    private static readonly string[] HiddenModels = { "jxf_tianj", "light_grp", "fyf_effect", "JXF_under_TM", "jxf_byjb" };
     private static readonly string[] Stations = { "JiangShi", "KuangShi", "ZhouShi" };
 
     // The housings' resting places, the same that NormalRunSceneComponent.OnEnd writes back.
@@ -66,10 +67,13 @@ public static class ReactorScene
             housing.AddComponent<BoundingBox>().enabled = false;
             housing.AddComponent<Interactable>().InteractableEvents.Add(new InteractableEvent { Receiver = new InteractableOnTouchReceiver() });
         }
-        // At rest the labels, the other mixers and the walk-through's models are hidden.
-        foreach (var name in ShownModels.Concat(Labels).Concat(Mixers.Skip(1)).Concat(new[] { "jxf_tianj", "light_grp", "fyf_effect", "JXF_under_TM", "jxf_byjb" }))
+        foreach (var name in ShownModels)
         {
-            Child(entity, name, ShownModels.Contains(name));
+            Child(entity, name);
+        }
+        foreach (var name in HiddenModels.Concat(Labels).Concat(Mixers.Skip(1)))
+        {
+            Child(entity, name, false);
         }
         Find("JXF_nbjg").transform.localPosition = new Vector3(0, 1.2f, -0.6f);
 

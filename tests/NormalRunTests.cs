@@ -6,11 +6,6 @@ using Xunit;
 
 public class NormalRunTests
 {
-    private static float Angle(string name)
-    {
-        return Scene.Find(name).transform.localEulerAngles.y;
-    }
-
     [Fact]
     public void HoverShowsTheSelectImageAndFocusOffTheNoSelectImage()
     {
@@ -41,11 +36,11 @@ public class NormalRunTests
         Assert.True(Scene.Shown("jxf_lsjb"));
         Assert.True(Scene.Shown("tx13-2"));
         Assert.False(Scene.Shown("JXF_jbj1"));
-        var first = Angle("JXF_jbj1");
-        var turning = Angle("jxf_lsjb");
+        var first = Scene.Angle("JXF_jbj1");
+        var turning = Scene.Angle("jxf_lsjb");
         shell.Run("wait 0.5");
-        Assert.Equal(first, Angle("JXF_jbj1"));
-        Assert.True(Angle("jxf_lsjb") < turning);
+        Assert.Equal(first, Scene.Angle("JXF_jbj1"));
+        Assert.True(Scene.Angle("jxf_lsjb") < turning);
     }
 
     [Fact]
@@ -73,16 +68,16 @@ public class NormalRunTests
         shell.Run("wait 0.25");
         Assert.True(Scene.Shown("JXF_jbj1-1"));
         Assert.True(Scene.Shown("tx12-1"));
-        var angle = Angle("JXF_jbj1");
+        var angle = Scene.Angle("JXF_jbj1");
         shell.Run("wait 0.5");
-        Assert.Equal(angle - 60, Angle("JXF_jbj1"), 3);
+        Assert.Equal(angle - 60, Scene.Angle("JXF_jbj1"), 3);
 
         shell.Run("press UI/Close");
         shell.Run("wait 0.25");
         Assert.False(Scene.Shown("tx12"));
-        angle = Angle("JXF_jbj1");
+        angle = Scene.Angle("JXF_jbj1");
         shell.Run("wait 0.5");
-        Assert.Equal(angle, Angle("JXF_jbj1"));
+        Assert.Equal(angle, Scene.Angle("JXF_jbj1"));
     }
 
     [Fact]

@@ -44,6 +44,11 @@ public static class Scene
         return Find(name).activeSelf;
     }
 
+    public static float Angle(string name)
+    {
+        return Find(name).transform.localEulerAngles.y;
+    }
+
     public static string Text(string name)
     {
         return Find(name).GetComponent<TextMeshProUGUI>().text;

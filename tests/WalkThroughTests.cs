@@ -131,20 +131,20 @@ public class WalkThroughTests
 
         sceneComponent.StartRun(1, true);
         Assert.True(Scene.Shown("JXF_jbj1") && Scene.Shown("JXF_jbj1-1") && Scene.Shown("tx12") && Scene.Shown("tx12-1"));
-        Assert.Equal(-2f, Scene.Find("JXF_jbj1-1").transform.localEulerAngles.y);
+        Assert.Equal(-2f, Scene.Angle("JXF_jbj1-1"));
         shell.Run("wait 0.5");
-        Assert.Equal(-62f, Scene.Find("JXF_jbj1-1").transform.localEulerAngles.y);
+        Assert.Equal(-62f, Scene.Angle("JXF_jbj1-1"));
 
         sceneComponent.StartRun(2, true);
         Assert.False(Scene.Shown("JXF_jbj1"));
         Assert.True(Scene.Shown("jxf_jsjb") && Scene.Shown("tx13-1") && Scene.Shown("tx13-1-1"));
         shell.Run("wait 0.5");
-        Assert.Equal(-62f, Scene.Find("JXF_jbj1-1").transform.localEulerAngles.y);
-        Assert.Equal(-62f, Scene.Find("jxf_jsjb").transform.localEulerAngles.y);
+        Assert.Equal(-62f, Scene.Angle("JXF_jbj1-1"));
+        Assert.Equal(-62f, Scene.Angle("jxf_jsjb"));
 
         sceneComponent.StartRun(2, false);
         shell.Run("wait 0.5");
-        Assert.Equal(-62f, Scene.Find("jxf_jsjb").transform.localEulerAngles.y);
+        Assert.Equal(-62f, Scene.Angle("jxf_jsjb"));
         Assert.False(Scene.Shown("tx12") || Scene.Shown("tx13-1"));
     }
 
@@ -162,7 +162,7 @@ public class WalkThroughTests
         shell.Run("press Return");
         shell.Run("wait 0.25");
 
-        Assert.All(ReactorScene.Mixers, mixer => Assert.Equal(0f, Scene.Find(mixer).transform.localEulerAngles.y));
+        Assert.All(ReactorScene.Mixers, mixer => Assert.Equal(0f, Scene.Angle(mixer)));
         Assert.False(Scene.Ui("UI/Open").gameObject.activeSelf);
         Assert.True(Scene.Shown("JXF_under 1") && Scene.Shown("tx0") && Scene.Shown("JXF_jbj1"));
         Assert.False(Scene.Shown("jxf_tianj") || Scene.Shown("tx1") || Scene.Shown("jxf_jsjb") || Scene.Shown("tx12"));
