@@ -454,6 +454,11 @@ public class NormalRunSceneComponent:SceneComponent
         {
             StopCoroutine(coroutine2);
         }
+        // A gauge still counting is stopped too, so it cannot show its readout again.
+        if (coroutine != null)
+        {
+            StopCoroutine(coroutine);
+        }
         // The mixer rotation accumulates in the Euler angles, so each part is reset to zero here.
         GetEntity<Transform>("JXF_jbj1").localEulerAngles=Vector3.zero;
         GetEntity<Transform>("JXF_jbj1-1").localEulerAngles=Vector3.zero;

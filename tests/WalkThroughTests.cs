@@ -172,6 +172,7 @@ public class WalkThroughTests
         shell.Run("show Entity");
         Scene.Find("sl20 1").GetComponent<Interactable>().OnClick.Invoke();
         shell.Run("wait 15");
+        Assert.False(Scene.Ui("UI/XinChun").gameObject.activeSelf);
         Assert.False(Armed("sl20 1"));
         Assert.Equal(1.413916f, Y("sl20 1"));
 
