@@ -10,7 +10,7 @@ public static class Program
     {
         ReactorScene.Build();
         var shell = new ReactorShell(Console.Out);
-        Console.WriteLine("NormalRun is open. Commands: tap, hover, unhover, press, hold, wait, show, hide, open, mode, load, save, scan, state, quit.");
+        Console.WriteLine("NormalRun is open. Commands: tap, hover, unhover, press, hold, wait, show, hide, open, mode, load, save, unhook, hook, scan, state, quit.");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

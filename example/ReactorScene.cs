@@ -23,7 +23,7 @@ public static class ReactorScene
     // At rest these are shown, and these others hidden with the labels and the other mixers.
     private static readonly string[] ShownModels = { "JXF_under 1", "JXF_under_inside_nd", "JXF_jbj1", "JXF_nbjg" };
     private static readonly string[] HiddenModels = { "jxf_tianj", "light_grp", "fyf_effect", "JXF_under_TM", "jxf_byjb" };
-    private static readonly string[] Stations = { "JiangShi", "KuangShi", "ZhouShi" };
+    public static readonly string[] Stations = { "JiangShi", "KuangShi", "ZhouShi" };
 
     // The housings' resting places, the same that NormalRunSceneComponent.OnEnd writes back.
     private static readonly Vector3[] HousingPositions =

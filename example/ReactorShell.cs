@@ -91,6 +91,12 @@ public class ReactorShell
             case "save":
                 ListenerFrameComponent.Instance.envMoveSceneComponent.SaveEnvMoveData();
                 break;
+            case "unhook":
+                ListenerFrameComponent.Instance.envMoveSceneComponent.RemoveListener();
+                break;
+            case "hook":
+                ListenerFrameComponent.Instance.envMoveSceneComponent.AddListener();
+                break;
             case "scan":
                 var xyz = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (xyz.Length == 3 && TryNumber(xyz[0], out var x) && TryNumber(xyz[1], out var y) && TryNumber(xyz[2], out var z))
@@ -172,6 +178,8 @@ public class ReactorShell
             var panel = window.Find("UI/" + readout);
             output.WriteLine(readout + ": " + panel.Find(readout + "Text").GetComponent<TextMeshProUGUI>().text + " " + Shown(panel.gameObject));
         }
+        var highlighted = new[] { "Return" }.Concat(ReactorScene.Stations).Where(b => window.Find((b == "Return" ? b : "UI/" + b) + "Select").gameObject.activeSelf).ToList();
+        output.WriteLine("highlighted: " + (highlighted.Count > 0 ? string.Join(" ", highlighted) : "none"));
         output.WriteLine("switches: " + Shown(window.Find("UI/Open").gameObject) + ", stations: " + Shown(window.Find("UI/JiangShi").gameObject));
         output.WriteLine("housings local Y: " + string.Join(", ", ReactorScene.Housings.Select(h => h + " " + Number(ReactorScene.Find(h).transform.localPosition.y))));
         output.WriteLine("labels shown: " + string.Join(" ", ReactorScene.Labels.Where(l => ReactorScene.Find(l).activeSelf)));
