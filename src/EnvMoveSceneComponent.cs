@@ -250,7 +250,7 @@ public class EnvMoveSceneComponent : SceneComponent
     private void SetScanQrCodePos(Vector3 pos)
     {
         // Storing the scanned position and re-applying it makes a new scan move the environment at
-        // once, keeping the current offset.
+        // once in InKind mode, keeping the current offset.
         scaneQrCodePos = pos;
         ChangeEnvPos();
     }
@@ -790,10 +790,11 @@ public class EnvMoveSceneComponent : SceneComponent
     /// <summary>
     /// This writes the stored adjustment into the environment's world position, world Euler angles
     /// and local scale. isOffset defaults to true, so calls with no arguments anchor to the scanned
-    /// position. isOffline picks which data object is read.
+    /// position. isOffline, or any mode other than InKind, picks the offline data, as in Move.
     /// </summary>
     private void ChangeEnvPos(bool isOffset = true, bool isOffline = false)
     {
+        isOffline |= ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
         // Offline data is applied as given, with no division by 10000 and no scan offset. Offline
         // values must therefore already be in world units, degrees and plain scale factors.
         if (isOffline)

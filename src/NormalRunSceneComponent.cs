@@ -501,6 +501,9 @@ public class NormalRunSceneComponent:SceneComponent
         DeleteTask("Onsl20Click4");
 
         //还原sl201和sl202和sl203和sl20
+        // A housing still turning is first brought to its tween's end, so no tween moves it after
+        // the reset.
+        sl201.DOKill(true);
         sl201.localPosition = new Vector3(2.20459E-05f, 1.413916f, -0.5434204f);
         // Each gauge is set back to zero together with its housing.
         ListenerFrameComponent.Instance.normalRun.SetXinChunValue(0);
@@ -514,6 +517,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<Interactable>("sl20 1").OnClick.RemoveListener(Onsl201Click2);
         ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click2);
 
+        sl202.DOKill(true);
         sl202.localPosition = new Vector3(1.102295E-05f, 0.7069578f, -0.2717102f);
         ListenerFrameComponent.Instance.normalRun.SetLiuSuanValue(0);
         GetEntity<BoxCollider>("sl20 2").enabled = false;
@@ -525,6 +529,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<Interactable>("sl20 2").OnClick.RemoveListener(Onsl202Click2);
         ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click2);
 
+        sl203.DOKill(true);
         sl203.localPosition = new Vector3(2.20459E-05f, 1.413916f, -0.5434204f);
         ListenerFrameComponent.Instance.normalRun.SetWenDuValue(0);
         GetEntity<BoxCollider>("sl20 3").enabled = false;
@@ -536,6 +541,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<Interactable>("sl20 3").OnClick.RemoveListener(Onsl203Click2);
         ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click2);
 
+        sl20.DOKill(true);
         sl20.localPosition = new Vector3(2.20459E-05f, 1.413916f, -0.5434204f);
         ListenerFrameComponent.Instance.normalRun.SetBenGanValue(0);
         GetEntity<BoxCollider>("sl20").enabled = false;

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening), not the package itself: the two shortcuts this project calls.
+// Stand-in for DOTween (DG.Tweening), not the package itself: the shortcuts this project calls.
 // Each moves the value frame by frame on StandInEngine's loop and lands exactly on the end value.
 using UnityEngine;
 
@@ -15,18 +15,24 @@ namespace DG.Tweening
         public static void DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             var start = target.localEulerAngles;
-            StandInEngine.AddTween(duration, share => target.localEulerAngles = share < 1 ? start + endValue * share : start + endValue);
+            StandInEngine.AddTween(target, duration, share => target.localEulerAngles = share < 1 ? start + endValue * share : start + endValue);
         }
 
         public static void DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             var start = target.localPosition.y;
-            StandInEngine.AddTween(duration, share =>
+            StandInEngine.AddTween(target, duration, share =>
             {
                 var position = target.localPosition;
                 position.y = share < 1 ? start + (endValue - start) * share : endValue;
                 target.localPosition = position;
             });
+        }
+
+        /// <summary>Kills the tweens on target; with complete they first jump to their end values.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return StandInEngine.KillTweens(target, complete);
         }
     }
 }

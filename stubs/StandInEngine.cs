@@ -15,7 +15,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<Func<bool>> tweens = new List<Func<bool>>();
+        private static readonly List<(object target, Action<float> apply, Func<bool> step)> tweens = new List<(object, Action<float>, Func<bool>)>();
         private static readonly List<(long dueFrame, Action continuation)> delays = new List<(long, Action)>();
 
         /// <summary>The clips played so far, oldest first: the stand-in for a sound device.</summary>
@@ -58,15 +58,30 @@ namespace UnityEngine
         }
 
         /// <summary>apply gets the share of the duration gone by, from just above 0 to exactly 1.</summary>
-        internal static void AddTween(float duration, Action<float> apply)
+        internal static void AddTween(object target, float duration, Action<float> apply)
         {
             var startFrame = Frame;
-            tweens.Add(() =>
+            tweens.Add((target, apply, () =>
             {
                 var share = Math.Min(1, (Frame - startFrame) / ((double)duration * FramesPerSecond));
                 apply((float)share);
                 return share >= 1;
-            });
+            }));
+        }
+
+        /// <summary>Drops the target's tweens, oldest first; with complete each lands on its end value first.</summary>
+        internal static int KillTweens(object target, bool complete)
+        {
+            var killed = tweens.Where(t => t.target == target).ToList();
+            foreach (var tween in killed)
+            {
+                if (complete)
+                {
+                    tween.apply(1);
+                }
+                tweens.Remove(tween);
+            }
+            return killed.Count;
         }
 
         internal static Coroutine StartCoroutine(System.Collections.IEnumerator routine)
@@ -136,7 +151,7 @@ namespace UnityEngine
 
             foreach (var tween in tweens.ToList())
             {
-                if (tween())
+                if (tween.step())
                 {
                     tweens.Remove(tween);
                 }
