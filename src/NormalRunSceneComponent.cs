@@ -56,7 +56,7 @@ public class NormalRunSceneComponent:SceneComponent
         // Click and touch both call the same handler, and each handler removes both listeners, so
         // only one of them ever starts the step.
         GetEntity<Interactable>("sl20 1").OnClick.AddListener(Onsl201Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl201Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl201Click1);
     }
 
     //单击机壳1打开
@@ -70,7 +70,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 1").enabled = false;
 
         GetEntity<Interactable>("sl20 1").OnClick.RemoveListener(Onsl201Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click1);
 
         // LocalAxisAdd spins two full turns on top of the current rotation, so the closing -720
         // spin brings the housing back to the same orientation.
@@ -93,7 +93,7 @@ public class NormalRunSceneComponent:SceneComponent
             GetEntity<MeshOutline>("sl20 1").enabled = true;
             GetEntity<BoundingBox>("sl20 1").enabled = true;
             GetEntity<Interactable>("sl20 1").OnClick.AddListener(Onsl201Click2);
-            ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl201Click2);
+            ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl201Click2);
             EntityFrameComponent.Instance.DisplayEntity(false, "tx14-4 (1)");
         });
     }
@@ -106,7 +106,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 1").enabled = false;
 
         GetEntity<Interactable>("sl20 1").OnClick.RemoveListener(Onsl201Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click2);
 
 
         sl201.DOLocalRotate(new Vector3(0, -720, 0), 2, RotateMode.LocalAxisAdd);
@@ -132,7 +132,7 @@ public class NormalRunSceneComponent:SceneComponent
 
 
         GetEntity<Interactable>("sl20 2").OnClick.AddListener(Onsl202Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl202Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl202Click1);
 
     }
 
@@ -144,7 +144,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 2").enabled = false;
 
         GetEntity<Interactable>("sl20 2").OnClick.RemoveListener(Onsl202Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click1);
 
 
         sl202.DOLocalRotate(new Vector3(0, 720, 0), 2, RotateMode.LocalAxisAdd);
@@ -167,7 +167,7 @@ public class NormalRunSceneComponent:SceneComponent
             GetEntity<MeshOutline>("sl20 2").enabled = true;
             GetEntity<BoundingBox>("sl20 2").enabled = true;
             GetEntity<Interactable>("sl20 2").OnClick.AddListener(Onsl202Click2);
-            ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl202Click2);
+            ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl202Click2);
             EntityFrameComponent.Instance.DisplayEntity(false, "tx14-1");
         });
     }
@@ -180,7 +180,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 2").enabled = false;
 
         GetEntity<Interactable>("sl20 2").OnClick.RemoveListener(Onsl202Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click2);
 
 
 
@@ -204,7 +204,7 @@ public class NormalRunSceneComponent:SceneComponent
 
 
         GetEntity<Interactable>("sl20 3").OnClick.AddListener(Onsl203Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl203Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl203Click1);
     }
 
     //单击机壳3打开
@@ -216,7 +216,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 3").enabled = false;
 
         GetEntity<Interactable>("sl20 3").OnClick.RemoveListener(Onsl203Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click1);
 
 
         sl203.DOLocalRotate(new Vector3(0, 720, 0), 2, RotateMode.LocalAxisAdd);
@@ -237,7 +237,7 @@ public class NormalRunSceneComponent:SceneComponent
             GetEntity<MeshOutline>("sl20 3").enabled = true;
             GetEntity<BoundingBox>("sl20 3").enabled = true;
             GetEntity<Interactable>("sl20 3").OnClick.AddListener(Onsl203Click2);
-            ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl203Click2);
+            ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl203Click2);
             EntityFrameComponent.Instance.DisplayEntity(false, new string[] { "tx14-2", "tx14-3"});
         });
     }
@@ -250,7 +250,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 3").enabled = false;
 
         GetEntity<Interactable>("sl20 3").OnClick.RemoveListener(Onsl203Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click2);
 
 
         sl203.DOLocalRotate(new Vector3(0, -720, 0), 2, RotateMode.LocalAxisAdd);
@@ -282,7 +282,7 @@ public class NormalRunSceneComponent:SceneComponent
 
 
         GetEntity<Interactable>("sl20").OnClick.AddListener(Onsl20Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl20Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl20Click1);
     }
 
     //单击打开主阀门机构
@@ -293,7 +293,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20").enabled = false;
 
         GetEntity<Interactable>("sl20").OnClick.RemoveListener(Onsl20Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click1);
 
 
         sl20.DOLocalRotate(new Vector3(0, 720, 0), 2, RotateMode.LocalAxisAdd);
@@ -313,7 +313,7 @@ public class NormalRunSceneComponent:SceneComponent
             GetEntity<MeshOutline>("sl20").enabled = true;
             GetEntity<BoundingBox>("sl20").enabled = true;
             GetEntity<Interactable>("sl20").OnClick.AddListener(Onsl20Click2);
-            ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl20Click2);
+            ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.AddListener(Onsl20Click2);
             EntityFrameComponent.Instance.DisplayEntity(false, "tx14-4");
         });
     }
@@ -326,7 +326,7 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20").enabled = false;
 
         GetEntity<Interactable>("sl20").OnClick.RemoveListener(Onsl20Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click2);
 
 
         sl20.DOLocalRotate(new Vector3(0, -720, 0), 2, RotateMode.LocalAxisAdd);
@@ -513,9 +513,9 @@ public class NormalRunSceneComponent:SceneComponent
 
         // Both open and close listeners are removed, since the scene may end at either stage.
         GetEntity<Interactable>("sl20 1").OnClick.RemoveListener(Onsl201Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click1);
         GetEntity<Interactable>("sl20 1").OnClick.RemoveListener(Onsl201Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 1").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl201Click2);
 
         sl202.DOKill(true);
         sl202.localPosition = new Vector3(1.102295E-05f, 0.7069578f, -0.2717102f);
@@ -525,9 +525,9 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 2").enabled = false;
 
         GetEntity<Interactable>("sl20 2").OnClick.RemoveListener(Onsl202Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click1);
         GetEntity<Interactable>("sl20 2").OnClick.RemoveListener(Onsl202Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 2").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl202Click2);
 
         sl203.DOKill(true);
         sl203.localPosition = new Vector3(2.20459E-05f, 1.413916f, -0.5434204f);
@@ -537,9 +537,9 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20 3").enabled = false;
 
         GetEntity<Interactable>("sl20 3").OnClick.RemoveListener(Onsl203Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click1);
         GetEntity<Interactable>("sl20 3").OnClick.RemoveListener(Onsl203Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20 3").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl203Click2);
 
         sl20.DOKill(true);
         sl20.localPosition = new Vector3(2.20459E-05f, 1.413916f, -0.5434204f);
@@ -549,9 +549,9 @@ public class NormalRunSceneComponent:SceneComponent
         GetEntity<BoundingBox>("sl20").enabled = false;
 
         GetEntity<Interactable>("sl20").OnClick.RemoveListener(Onsl20Click1);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click1);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click1);
         GetEntity<Interactable>("sl20").OnClick.RemoveListener(Onsl20Click2);
-        ((InteractableOnTouchReceiver)(object)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click2);
+        ((InteractableOnTouchReceiver)GetEntity<Interactable>("sl20").InteractableEvents[0].Receiver).OnTouchStart.RemoveListener(Onsl20Click2);
 
         //还原模型及动画
         DisplayEntity(true, "JXF_jbj1");
