@@ -8,7 +8,7 @@ using UnityEngine;
 public class EnvMoveSceneComponent : SceneComponent
 {
     private Transform env;
-    private Vector3 scaneQrCodePos;
+    private Vector3 scanQrCodePos;
 
     #region 移动相关
 
@@ -251,7 +251,7 @@ public class EnvMoveSceneComponent : SceneComponent
     {
         // Storing the scanned position and re-applying it makes a new scan move the environment at
         // once in InKind mode, keeping the current offset.
-        scaneQrCodePos = pos;
+        scanQrCodePos = pos;
         ChangeEnvPos();
     }
 
@@ -758,8 +758,8 @@ public class EnvMoveSceneComponent : SceneComponent
         // Any mode other than InKind sends ChangeEnvPos down the offline branch. That branch reads
         // offlineEnvMoveData, while UpdateUI below still shows the in-kind values. During each
         // tick the in-kind values still change even when the offline branch is applied.
-        bool is_Offline = ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
-        ChangeEnvPos(true,is_Offline);
+        bool isOffline = ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
+        ChangeEnvPos(true,isOffline);
         UpdateUI();
     }
 
@@ -821,7 +821,7 @@ public class EnvMoveSceneComponent : SceneComponent
         {
             env.position = new Vector3(inKindEnvMoveData.posx / 10000f,
                     inKindEnvMoveData.posy / 10000f,
-                    inKindEnvMoveData.posz / 10000f) + scaneQrCodePos;
+                    inKindEnvMoveData.posz / 10000f) + scanQrCodePos;
         }
         else
         {
