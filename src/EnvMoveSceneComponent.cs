@@ -758,8 +758,7 @@ public class EnvMoveSceneComponent : SceneComponent
         // Any mode other than InKind sends ChangeEnvPos down the offline branch. That branch reads
         // offlineEnvMoveData, while UpdateUI below still shows the in-kind values. During each
         // tick the in-kind values still change even when the offline branch is applied.
-        bool isOffline = ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
-        ChangeEnvPos(true,isOffline);
+        ChangeEnvPos(true);
         UpdateUI();
     }
 
@@ -790,11 +789,11 @@ public class EnvMoveSceneComponent : SceneComponent
     /// <summary>
     /// This writes the stored adjustment into the environment's world position, world Euler angles
     /// and local scale. isOffset defaults to true, so calls with no arguments anchor to the scanned
-    /// position. isOffline, or any mode other than InKind, picks the offline data, as in Move.
+    /// position. Any mode other than InKind picks the offline data.
     /// </summary>
-    private void ChangeEnvPos(bool isOffset = true, bool isOffline = false)
+    private void ChangeEnvPos(bool isOffset = true)
     {
-        isOffline |= ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
+        bool isOffline = ListenerFrameComponent.Instance.modelSelect.GetOperationModel() != OperationModel.InKind;
         // Offline data is applied as given, with no division by 10000 and no scan offset. Offline
         // values must therefore already be in world units, degrees and plain scale factors.
         if (isOffline)
